@@ -99,6 +99,10 @@ public class GameManager : MonoBehaviour {
 		return score;
 	}
 	public void miss() {
+		// Enemies still up at game over sink later; they cost no life once the round is over.
+		if (stateGame != StateGame.game) {
+			return;
+		}
 		life--;
 		if(life<=0) {
 			// On game over score ends up as the best so far, saved when beaten and reloaded
