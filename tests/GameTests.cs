@@ -8,8 +8,13 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 public class GameTests {
+	static void newPrefs () {
+		PlayerPrefs.path = Path.Combine (Path.GetTempPath (), "GameTests.PlayerPrefs.txt");
+		File.Delete (PlayerPrefs.path);
+	}
+
 	static Program start (int best) {
-		PlayerPrefs.path = Path.Combine (Path.GetTempPath (), Guid.NewGuid () + ".txt");
+		newPrefs ();
 		if (best > 0) {
 			PlayerPrefs.SetInt ("score", best);
 		}
@@ -146,7 +151,7 @@ public class GameTests {
 
 	[Fact]
 	public void backOnTheMenuOpensTheExitPrompt () {
-		PlayerPrefs.path = Path.Combine (Path.GetTempPath (), Guid.NewGuid () + ".txt");
+		newPrefs ();
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter ();
 		Console.SetIn (new StringReader ("back\nstay\nstay\nback\nquit\nback\n"));
