@@ -68,11 +68,10 @@ public class Program {
 	public string command (string line) {
 		string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		string verb = words.Length > 0 ? words[0] : "";
-		float x = 0, y = 0;
-		if (verb == "tap" && words.Length == 3 && number (words[1], out x) && number (words[2], out y)) {
+		if (verb == "tap" && words.Length == 3 && number (words[1], out float x) && number (words[2], out float y)) {
 			Engine.frame (frameTime, new Touch { phase = TouchPhase.Began, position = new Vector3 (x, y, 0) });
-		} else if (verb == "wait" && words.Length == 2 && number (words[1], out y)) {
-			for (int i = 0; i < Math.Round (y / frameTime); i++) {
+		} else if (verb == "wait" && words.Length == 2 && number (words[1], out float seconds)) {
+			for (int i = 0; i < Math.Round (seconds / frameTime); i++) {
 				Engine.frame (frameTime);
 			}
 		} else if (words.Length == 1 && (verb == "back" || verb == "stay" || verb == "quit")) {
@@ -97,8 +96,9 @@ public class Program {
 		string shown = (bestScore.renser.enabled ? " best" : "") + (pause.renser.enabled ? " pause" : "") + (menu.exitMenu.activeSelf ? " exitMenu" : "");
 		string sounds = string.Join (" ", AudioSource.played.Select (s => s.gameObject.name));
 		AudioSource.played.Clear ();
+		Camera camera = Camera.main;
 		string enemies = string.Join (" ", manager.enemys.Where (e => !e.isDead ()).Select (e => {
-			Vector3 point = Camera.main.WorldToScreenPoint (e.gameObject.transform.position);
+			Vector3 point = camera.WorldToScreenPoint (e.gameObject.transform.position);
 			return e.gameObject.name + " tap " + Math.Round (point.x) + " " + Math.Round (point.y);
 		}));
 		return string.Format (CultureInfo.InvariantCulture, "{0}, lives {1}, score {2} | shown:{3} | menu y {4:0.00}, warning y {5:0.00} | sounds: {6} | up: {7}",
