@@ -60,10 +60,12 @@ public class GameManager : MonoBehaviour {
 		}
 	}
     /// <summary>
-    /// Retries recursively until a dead enemy is drawn, so it never returns while every enemy is
-    /// alive.
+    /// Retries recursively until a dead enemy is drawn; with every enemy alive it shows none.
     /// </summary>
     void showEnemy() {
+        if (enemys.TrueForAll(enemy => !enemy.isDead())) {
+            return;
+        }
         int x = Random.Range(0, enemys.Count);
         if (enemys[x].isDead()) {
             enemys[x].setScore(1);
@@ -92,6 +94,10 @@ public class GameManager : MonoBehaviour {
 		this.stateGame = stateGame;
 	}
 	public void addScore(int score) {
+		// Score then holds the best that the menu shows, so a tap on an enemy still up adds nothing.
+		if (stateGame != StateGame.game) {
+			return;
+		}
 		this.score += score;
         
 	}

@@ -74,6 +74,11 @@ public class GameTests {
 		Assert.True (enemy.gameObject.transform.position.y > enemy.yMax);
 		game.command ("wait 2.5");
 		Assert.True (enemy.gameObject.transform.position.y <= enemy.yMin);
+		// With every enemy up, a spawn shows none and play goes on.
+		game.manager.enemys.ForEach (e => e.showEnamy ());
+		game.manager.testDelay = 0;
+		game.command ("wait 0.02");
+		Assert.True (game.manager.testDelay > 0);
 	}
 
 	[Fact]
