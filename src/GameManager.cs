@@ -94,7 +94,7 @@ public class GameManager : MonoBehaviour {
 		this.stateGame = stateGame;
 	}
 	public void addScore(int score) {
-		// Score then holds the best that the menu shows, so a tap on an enemy still up adds nothing.
+		// Outside play score holds the best that the menu shows, so a tap on an enemy still up adds nothing.
 		if (stateGame != StateGame.game) {
 			return;
 		}
