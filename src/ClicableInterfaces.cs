@@ -1,6 +1,6 @@
 using UnityEngine;
 /// <summary>
-/// Implemented by anything HoutchManager can tap through a raycast.
+/// Implemented by anything TouchManager can tap through a raycast.
 /// </summary>
 public interface ClicableInterfaces  {
 	void click();

@@ -30,7 +30,7 @@ public class Program {
 		Engine.newScene ();
 		new GameObject ("camera").AddComponent<Camera> ().gameObject.transform.position = new Vector3 (0, 0, -10);
 		// Touches are handled first in each frame, so that the line after a tap shows its result.
-		new GameObject ("touch").AddComponent<HoutchManager> ();
+		new GameObject ("touch").AddComponent<TouchManager> ();
 		manager = new GameObject ("manager").AddComponent<GameManager> ();
 		manager.enemys = new List<Enemy> ();
 		// Three rows of three holes; each enemy rises one unit from its hole.

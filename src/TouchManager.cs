@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class HoutchManager : MonoBehaviour {
+public class TouchManager : MonoBehaviour {
 	void Start () {
 		
 	}
