@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class BestScore : MonoBehaviour {
-	public Image renser;
+	public Image image;
 	void Start () {
 		
 	}
@@ -10,9 +10,9 @@ public class BestScore : MonoBehaviour {
 	void Update () {
 		// Shows the best score image only while the menu is up.
 		if (GameManager.getInstance ().stateGame == StateGame.menu) {
-			renser.enabled = true;
+			image.enabled = true;
 		} else {
-			renser.enabled = false;
+			image.enabled = false;
 		}
 	}
 }

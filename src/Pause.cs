@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Pause : MonoBehaviour {
-	public SpriteRenderer renser;
+	public SpriteRenderer spriteRenderer;
 	void Start () {
 		
 	}
@@ -9,9 +9,9 @@ public class Pause : MonoBehaviour {
 	void Update () {
 		// Any zero time scale, pause or exit prompt, shows this sprite.
 		if (Time.timeScale > 0) {
-			renser.enabled = false;
+			spriteRenderer.enabled = false;
 		} else {
-			renser.enabled = true;
+			spriteRenderer.enabled = true;
 		}
 	}
 }

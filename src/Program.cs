@@ -54,9 +54,9 @@ public class Program {
 		lastChange.gameObject.transform.position = new Vector3 (0, 8, 0);
 		lastChange.gameObject.AddComponent<AudioSource> ();
 		pause = new GameObject ("pause").AddComponent<Pause> ();
-		pause.renser = pause.gameObject.AddComponent<SpriteRenderer> ();
+		pause.spriteRenderer = pause.gameObject.AddComponent<SpriteRenderer> ();
 		bestScore = new GameObject ("bestScore").AddComponent<BestScore> ();
-		bestScore.renser = bestScore.gameObject.AddComponent<Image> ();
+		bestScore.image = bestScore.gameObject.AddComponent<Image> ();
 		showScore = new GameObject ("score").AddComponent<ShowScore> ();
 		showScore.text = showScore.gameObject.AddComponent<Text> ();
 		Engine.frame (frameTime);
@@ -93,7 +93,7 @@ public class Program {
 	}
 
 	public string screen () {
-		string shown = (bestScore.renser.enabled ? " best" : "") + (pause.renser.enabled ? " pause" : "") + (menu.exitMenu.activeSelf ? " exitMenu" : "");
+		string shown = (bestScore.image.enabled ? " best" : "") + (pause.spriteRenderer.enabled ? " pause" : "") + (menu.exitMenu.activeSelf ? " exitMenu" : "");
 		string sounds = string.Join (" ", AudioSource.played.Select (s => s.gameObject.name));
 		AudioSource.played.Clear ();
 		Camera camera = Camera.main;

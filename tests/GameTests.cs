@@ -45,8 +45,8 @@ public class GameTests {
 		Program game = start (7);
 		Assert.Equal (StateGame.menu, game.manager.stateGame);
 		Assert.Equal ("7", game.showScore.text.text);
-		Assert.True (game.bestScore.renser.enabled);
-		Assert.False (game.pause.renser.enabled);
+		Assert.True (game.bestScore.image.enabled);
+		Assert.False (game.pause.spriteRenderer.enabled);
 	}
 
 	[Fact]
@@ -60,7 +60,7 @@ public class GameTests {
 		Assert.Equal (StateGame.game, game.manager.stateGame);
 		Assert.Equal ("0", game.showScore.text.text);
 		Assert.Equal (3, game.manager.life);
-		Assert.False (game.bestScore.renser.enabled);
+		Assert.False (game.bestScore.image.enabled);
 	}
 
 	[Fact]
@@ -142,14 +142,14 @@ public class GameTests {
 		float y = enemy.gameObject.transform.position.y;
 		game.command ("back");
 		Assert.Equal (StateGame.pause, game.manager.stateGame);
-		Assert.True (game.pause.renser.enabled);
+		Assert.True (game.pause.spriteRenderer.enabled);
 		game.command ("wait 1");
 		tap (game, enemy);
 		Assert.Equal (y, enemy.gameObject.transform.position.y);
 		Assert.False (enemy.isDead ());
 		game.command ("back");
 		Assert.Equal (StateGame.game, game.manager.stateGame);
-		Assert.False (game.pause.renser.enabled);
+		Assert.False (game.pause.spriteRenderer.enabled);
 		Assert.Equal ("5", game.showScore.text.text);
 		Assert.Equal (2, game.manager.life);
 	}
