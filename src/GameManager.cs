@@ -9,7 +9,7 @@ public class GameManager : MonoBehaviour {
 	private int score;
 	public int life = 3;
 	private static string SCORE = "score";
-	public float testDelay = 6;
+	public float spawnDelay = 6;
 	/// <summary>
 	/// Set in Start, so it returns null before this object's Start has run.
 	/// </summary>
@@ -25,13 +25,13 @@ public class GameManager : MonoBehaviour {
 	
 	void Update () {
 		if (stateGame == StateGame.game) {
-			testDelay = testDelay - Time.deltaTime;
-			if (testDelay < 0) {
+			spawnDelay = spawnDelay - Time.deltaTime;
+			if (spawnDelay < 0) {
                 // Score 100 gives 1.3 - 0.2 = 1.1 seconds between spawns; the 0.4 floor is reached
                 // at score 2025.
-                testDelay = 1.3f - Mathf.Sqrt(getScore()) / 50;
-                if (testDelay < 0.4f) {
-                    testDelay = 0.4f;
+                spawnDelay = 1.3f - Mathf.Sqrt(getScore()) / 50;
+                if (spawnDelay < 0.4f) {
+                    spawnDelay = 0.4f;
                 }
 				// Each branch draws a fresh number, so the chance of a larger group is reduced by
 				// the branches before it.
@@ -82,7 +82,7 @@ public class GameManager : MonoBehaviour {
 			if (stateGame == StateGame.game) {
 				score = 0;
 				life = 3;
-				testDelay = 1;
+				spawnDelay = 1;
 			}
 		}
 		if (stateGame == StateGame.game) {

@@ -25,13 +25,13 @@ public class GameTests {
 	static void startRound (Program game) {
 		game.command ("tap 240 744");
 		game.command ("wait 2.2");
-		game.manager.testDelay = 1000;
+		game.manager.spawnDelay = 1000;
 	}
 
 	static Enemy spawn (Program game) {
-		game.manager.testDelay = 0;
+		game.manager.spawnDelay = 0;
 		game.command ("wait 0.02");
-		game.manager.testDelay = 1000;
+		game.manager.spawnDelay = 1000;
 		return game.manager.enemys.First (e => !e.isDead ());
 	}
 
@@ -76,9 +76,9 @@ public class GameTests {
 		Assert.True (enemy.gameObject.transform.position.y <= enemy.yMin);
 		// With every enemy up, a spawn shows none and play goes on.
 		game.manager.enemys.ForEach (e => e.showEnamy ());
-		game.manager.testDelay = 0;
+		game.manager.spawnDelay = 0;
 		game.command ("wait 0.02");
-		Assert.True (game.manager.testDelay > 0);
+		Assert.True (game.manager.spawnDelay > 0);
 	}
 
 	[Fact]
@@ -177,9 +177,9 @@ public class GameTests {
 			Program game = start (0);
 			startRound (game);
 			game.manager.addScore (score);
-			game.manager.testDelay = 0;
+			game.manager.spawnDelay = 0;
 			game.command ("wait 0.02");
-			Assert.Equal (delay, game.manager.testDelay, 3);
+			Assert.Equal (delay, game.manager.spawnDelay, 3);
 			Assert.Equal (wait, game.manager.enemys.First (e => !e.isDead ()).waitTime, 3);
 		}
 	}
