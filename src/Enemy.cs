@@ -57,22 +57,22 @@ public class Enemy : MonoBehaviour, ClicableInterfaces {
 
     void die() {
         GameManager.getInstance().miss();
-        CheckStatus(false);
+        setLife(false);
     }
-    public void showEnamy() {
+    public void showEnemy() {
         status = UP;
         // Score 100 gives 1.5 - 10/50 = 1.3 seconds; the floor of 0.5 is reached at score 2500.
         waitTime = 1.5f - Mathf.Sqrt(GameManager.getInstance().getScore())/50;
         if (waitTime<0.5) {
             waitTime = 0.5f;
         }
-        CheckStatus(true);
+        setLife(true);
     }
 
     /// <summary>
     /// Reuses the parameter name, so the field is set through this.
     /// </summary>
-    void CheckStatus(bool isLife) {
+    void setLife(bool isLife) {
         Debug.Log("-->"+isLife);
         if (isLife) {
             // Each appearance starts from yMin, whatever height the last one ended at.
@@ -99,7 +99,7 @@ public class Enemy : MonoBehaviour, ClicableInterfaces {
         audio.Play();
         status = GONE;
         GameManager.getInstance().addScore(score);
-        CheckStatus(false);
+        setLife(false);
     }
     public void setScore(int score) {
         this.score = score;

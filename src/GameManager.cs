@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour {
         int x = Random.Range(0, enemys.Count);
         if (enemys[x].isDead()) {
             enemys[x].setScore(1);
-            enemys[x].showEnamy();
+            enemys[x].showEnemy();
             return;
         } else {
             showEnemy();

@@ -75,7 +75,7 @@ public class GameTests {
 		game.command ("wait 2.5");
 		Assert.True (enemy.gameObject.transform.position.y <= enemy.yMin);
 		// With every enemy up, a spawn shows none and play goes on.
-		game.manager.enemys.ForEach (e => e.showEnamy ());
+		game.manager.enemys.ForEach (e => e.showEnemy ());
 		game.manager.spawnDelay = 0;
 		game.command ("wait 0.02");
 		Assert.True (game.manager.spawnDelay > 0);
@@ -97,11 +97,11 @@ public class GameTests {
 	public void missesCostLivesAndWarnAtTheLast () {
 		Program game = start (0);
 		startRound (game);
-		game.manager.enemys[0].showEnamy ();
+		game.manager.enemys[0].showEnemy ();
 		game.command ("wait 4");
 		Assert.Equal (2, game.manager.life);
 		Assert.Equal (8, game.lastChange.gameObject.transform.position.y);
-		game.manager.enemys[1].showEnamy ();
+		game.manager.enemys[1].showEnemy ();
 		game.command ("wait 4");
 		Assert.Equal (1, game.manager.life);
 		Assert.Contains ("sounds: warning", game.command ("wait 1"));
@@ -117,11 +117,11 @@ public class GameTests {
 		startRound (game);
 		game.manager.addScore (3);
 		for (int i = 0; i < 3; i++) {
-			game.manager.enemys[i].showEnamy ();
+			game.manager.enemys[i].showEnemy ();
 		}
 		game.command ("wait 3");
 		// Still up at game over, it sinks while the menu slides down for the next round.
-		game.manager.enemys[3].showEnamy ();
+		game.manager.enemys[3].showEnemy ();
 		game.command ("wait 1");
 		Assert.Equal (3, PlayerPrefs.GetInt ("score"));
 		game.command ("wait 2.2");
@@ -190,7 +190,7 @@ public class GameTests {
 		startRound (game);
 		game.manager.addScore (60);
 		Enemy enemy = game.manager.enemys[4];
-		enemy.showEnamy ();
+		enemy.showEnemy ();
 		game.command ("wait 0.25");
 		Assert.Equal (0.5, enemy.gameObject.transform.position.y - enemy.yMin, 2);
 	}
@@ -217,7 +217,7 @@ public class GameTests {
 		tap (game, enemy);
 		tap (game, enemy);
 		game.command ("tap 5 5");
-		enemy.showEnamy ();
+		enemy.showEnemy ();
 		game.command ("wait 0.5");
 		Engine.frame (1f / 60, new Touch { phase = TouchPhase.Moved, position = Camera.main.WorldToScreenPoint (enemy.gameObject.transform.position) });
 		Assert.Equal ("1", game.showScore.text.text);
