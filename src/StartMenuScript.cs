@@ -14,8 +14,7 @@ public class StartMenuScript : MonoBehaviour, ClicableInterfaces {
 			// animation.
 			if (gameObject.transform.position.y < -2) {
 				animationDown = false;
-				GameManager managerGame = GameManager.getInstance ();
-				managerGame.changeState (StateGame.game);
+				GameManager.getInstance ().changeState (StateGame.game);
 			} else {
 				gameObject.transform.position = new Vector3 (gameObject.transform.position.x,
 					gameObject.transform.position.y - 3 * Time.deltaTime,
@@ -39,8 +38,7 @@ public class StartMenuScript : MonoBehaviour, ClicableInterfaces {
 	}
 
 	public void click() {
-		GameManager managerGame = GameManager.getInstance ();
-		if (managerGame.stateGame == StateGame.menu) {
+		if (GameManager.getInstance ().stateGame == StateGame.menu) {
 			startGame();
 		}
 	}
@@ -71,16 +69,14 @@ public class StartMenuScript : MonoBehaviour, ClicableInterfaces {
     }
     public void showExitMenu() {
         exitMenu.SetActive(true);
-        GameManager managerGame = GameManager.getInstance();
-        managerGame.changeState(StateGame.exitMenu);
+        GameManager.getInstance().changeState(StateGame.exitMenu);
         // Time is frozen separately, because changeState alters time only for game and pause.
         Time.timeScale = 0;
     }
 
     public void hideExitMenu() {
         exitMenu.SetActive(false);
-        GameManager managerGame = GameManager.getInstance();
-        managerGame.changeState(StateGame.menu);
+        GameManager.getInstance().changeState(StateGame.menu);
         Time.timeScale = 1;
     }
 
