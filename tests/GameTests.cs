@@ -74,7 +74,10 @@ public class GameTests {
 		Assert.True (enemy.gameObject.transform.position.y > enemy.yMax);
 		game.command ("wait 2.5");
 		Assert.True (enemy.gameObject.transform.position.y <= enemy.yMin);
-		// With every enemy up, a spawn shows none and play goes on.
+		// With every enemy up, a spawn shows none and play goes on; a fresh round, as a first spawn of
+		// three or more may have ended this one.
+		game = start (0);
+		startRound (game);
 		game.manager.enemys.ForEach (e => e.showEnemy ());
 		game.manager.spawnDelay = 0;
 		game.command ("wait 0.02");
